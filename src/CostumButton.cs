@@ -210,7 +210,7 @@ namespace CostumeButton
         {
             if (_ButtonImage != null)
             {
-                BackgroundImage = _ButtonHoverImage;
+                BackgroundImage = _ButtonImage;
             }
             else
             {
@@ -334,7 +334,7 @@ namespace CostumeButton
         {
             if (_ButtonImage != null)
             {
-                BackgroundImage = _ButtonHoverImage;
+                BackgroundImage = _ButtonImage;
             }
             else
             {

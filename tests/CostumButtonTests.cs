@@ -114,6 +114,26 @@ namespace CostumeButton.Tests
         }
 
         [Fact]
+        public void Leave_OnEachPart_ShowsButtonImageAgain()
+        {
+            CostumButton button = new CostumButton { ButtonImage = normal, ButtonHoverImage = hover };
+            CostumButton fallback = new CostumButton { ButtonImage = normal };
+            using (ShowOnForm(button))
+            using (ShowOnForm(fallback))
+            {
+                foreach (CostumButton shown in new[] { button, fallback })
+                {
+                    foreach (Control part in Parts(shown))
+                    {
+                        Raise(part, "MouseEnter", EventArgs.Empty);
+                        Raise(part, "MouseLeave", EventArgs.Empty);
+                        Assert.Same(normal, shown.BackgroundImage);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void Press_OnEachPart_ShowsPressedImage_OrTheResource()
         {
             CostumButton button = new CostumButton { ButtonImage = normal, ButtonPressedImage = pressed };
