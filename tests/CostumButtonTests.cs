@@ -51,9 +51,28 @@ namespace CostumeButton.Tests
             return ((Bitmap)image.GetValue(null)).GetPixel(0, 0);
         }
 
-        private static Color ShownColor(CostumButton button)
+        /// <summary>
+        /// Raises an event on each part of a button that was given an image and of one that was not,
+        /// then checks that the first shows that image and the second the project's resource.
+        /// </summary>
+        private void AssertEachPartShows(Action<Control> raise, CostumButton button, Image given, CostumButton fallback, string resource)
         {
-            return ((Bitmap)button.BackgroundImage).GetPixel(0, 0);
+            using (ShowOnForm(button))
+            using (ShowOnForm(fallback))
+            {
+                foreach (Control part in Parts(button))
+                {
+                    button.BackgroundImage = normal;
+                    raise(part);
+                    Assert.Same(given, button.BackgroundImage);
+                }
+                foreach (Control part in Parts(fallback))
+                {
+                    fallback.BackgroundImage = normal;
+                    raise(part);
+                    Assert.Equal(ResourceColor(resource), ((Bitmap)fallback.BackgroundImage).GetPixel(0, 0));
+                }
+            }
         }
 
         [Fact]
@@ -93,24 +112,9 @@ namespace CostumeButton.Tests
         [Fact]
         public void Hover_OnEachPart_ShowsHoverImage_OrTheResource()
         {
-            CostumButton button = new CostumButton { ButtonImage = normal, ButtonHoverImage = hover };
-            CostumButton fallback = new CostumButton { ButtonImage = normal };
-            using (ShowOnForm(button))
-            using (ShowOnForm(fallback))
-            {
-                foreach (Control part in Parts(button))
-                {
-                    Raise(part, "MouseEnter", EventArgs.Empty);
-                    Assert.Same(hover, button.BackgroundImage);
-                    button.BackgroundImage = normal;
-                }
-                foreach (Control part in Parts(fallback))
-                {
-                    Raise(part, "MouseEnter", EventArgs.Empty);
-                    Assert.Equal(ResourceColor("category_button_over"), ShownColor(fallback));
-                    fallback.BackgroundImage = normal;
-                }
-            }
+            AssertEachPartShows(part => Raise(part, "MouseEnter", EventArgs.Empty),
+                new CostumButton { ButtonImage = normal, ButtonHoverImage = hover }, hover,
+                new CostumButton { ButtonImage = normal }, "category_button_over");
         }
 
         [Fact]
@@ -136,24 +140,9 @@ namespace CostumeButton.Tests
         [Fact]
         public void Press_OnEachPart_ShowsPressedImage_OrTheResource()
         {
-            CostumButton button = new CostumButton { ButtonImage = normal, ButtonPressedImage = pressed };
-            CostumButton fallback = new CostumButton { ButtonImage = normal };
-            using (ShowOnForm(button))
-            using (ShowOnForm(fallback))
-            {
-                foreach (Control part in Parts(button))
-                {
-                    MouseDown(part);
-                    Assert.Same(pressed, button.BackgroundImage);
-                    button.BackgroundImage = normal;
-                }
-                foreach (Control part in Parts(fallback))
-                {
-                    MouseDown(part);
-                    Assert.Equal(ResourceColor("category_button_down"), ShownColor(fallback));
-                    fallback.BackgroundImage = normal;
-                }
-            }
+            AssertEachPartShows(MouseDown,
+                new CostumButton { ButtonImage = normal, ButtonPressedImage = pressed }, pressed,
+                new CostumButton { ButtonImage = normal }, "category_button_down");
         }
 
         [Fact]
@@ -185,24 +174,9 @@ namespace CostumeButton.Tests
         [Fact]
         public void Click_WithButtonLoop_KeepsHoverImage_OrTheResource()
         {
-            CostumButton button = new CostumButton { ButtonImage = normal, ButtonHoverImage = hover, ButtonLoop = true };
-            CostumButton fallback = new CostumButton { ButtonImage = normal, ButtonLoop = true };
-            using (ShowOnForm(button))
-            using (ShowOnForm(fallback))
-            {
-                foreach (Control part in Parts(button))
-                {
-                    button.BackgroundImage = normal;
-                    Raise(part, "Click", EventArgs.Empty);
-                    Assert.Same(hover, button.BackgroundImage);
-                }
-                foreach (Control part in Parts(fallback))
-                {
-                    fallback.BackgroundImage = normal;
-                    Raise(part, "Click", EventArgs.Empty);
-                    Assert.Equal(ResourceColor("category_button_over"), ShownColor(fallback));
-                }
-            }
+            AssertEachPartShows(part => Raise(part, "Click", EventArgs.Empty),
+                new CostumButton { ButtonImage = normal, ButtonHoverImage = hover, ButtonLoop = true }, hover,
+                new CostumButton { ButtonImage = normal, ButtonLoop = true }, "category_button_over");
         }
 
         [Fact]
